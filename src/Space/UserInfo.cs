@@ -1,0 +1,94 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Collections.Generic;
+using ZoomLa.Components;
+using ZoomLa.Common;
+
+
+
+public partial class Wap_Space_UserInfo : System.Web.UI.Page
+{
+    ZoomLa.Model.M_UserInfo user = new ZoomLa.Model.M_UserInfo();
+    ZoomLa.BLL.B_User buser = new ZoomLa.BLL.B_User();
+    ZoomLa.Sns.BLL.UserTableBLL utbll = new ZoomLa.Sns.BLL.UserTableBLL();
+    BDUBLL.PicCateg_BLL bpic = new BDUBLL.PicCateg_BLL();
+    BDUBLL.LogManageBLL blog = new BDUBLL.LogManageBLL();
+    BDUModel.PicCateg mpic = new BDUModel.PicCateg();
+    BDUModel.PicTure picture = new BDUModel.PicTure();
+    BDUBLL.PicTure_BLL bpicture = new BDUBLL.PicTure_BLL();
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string userid = string.IsNullOrEmpty(Request.Form["userid"]) ? "-1" : Request.Form["userid"].ToString().Trim();
+        string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
+        int id = DataConverter.CLng(userid);
+        int logindexid = DataConverter.CLng(userparam);
+        user = buser.SeachByID(id);
+        ZoomLa.Model.M_Uinfo temp = buser.GetUserBaseByuserid(id);
+        ZoomLa.Model.M_UserInfo mm = buser.GetUserByUserID(id);
+        Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+        Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
+        Response.Write("<wml>");
+        Response.Write("<card id=\"main\" title=\"" + SiteConfig.SiteInfo.SiteName + "\">");
+        Response.Write("<p align=\"left\">");
+        Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
+        Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
+        Response.Write("</go></anchor>--" + mm.UserName + "的首页<br />");
+        string xinbie = "";
+        if (temp.UserSex == true)
+        {
+            xinbie = "男生";
+        }
+        else
+        {
+            xinbie = "女生";
+        }
+        utbll.GetMoreinfoByUserid(id);
+        Response.Write(user.UserName + "<br/>");
+        Response.Write("性别：" + xinbie + "<br/><br/>");
+        //查询相册
+        List<BDUModel.PicCateg> lst = new List<BDUModel.PicCateg>();
+        lst = bpic.GetPicCategList(id, id, null);
+        if (lst.Count > 0)
+        {
+            mpic = lst[0];
+            BDUModel.PicCateg categ = new BDUModel.PicCateg();
+            BDUBLL.PicCateg_BLL bll_categ = new BDUBLL.PicCateg_BLL();
+            categ = bll_categ.GetPicCateg(mpic.ID);
+            List<BDUModel.PicTure> list = new List<BDUModel.PicTure>();
+            list = bpicture.GetPicTureList(categ.ID, null);
+            int piccount = list.Count;
+            Response.Write("【<anchor>" + mm.UserName + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
+            Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
+            Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+            Response.Write("</go></anchor>】 " + piccount + "张<br />");
+        }
+        else
+        {
+            Response.Write("<br/>【相册】<br/>相册为空!<br/>");
+        }
+        //查询日志
+        List<BDUModel.UserLog> template = blog.GetLogByUserID(id);
+        if (template.Count > 0)
+        {
+            int logs = template.Count;
+            Response.Write("【<anchor>" + mm.UserName + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
+            Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
+            Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+            Response.Write("</go></anchor>】 " + logs + "篇<br />");
+        }
+        else
+        {
+            Response.Write("【日记】<br/>暂时还没有日记！<br/>");
+        }
+        Response.Write("<br />【<anchor>返回我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
+        Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
+        Response.Write("</go></anchor>】");
+        Response.Write("</p>");
+        Response.Write("</card>");
+        Response.Write("</wml>");
+    }
+}
