@@ -4,14 +4,14 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.Common;
+using EvreTix.Components;
 
 public partial class Wap_Space_DelDiaryOK : System.Web.UI.Page
 {
-    ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-    ZoomLa.BLL.B_User bll = new ZoomLa.BLL.B_User();
-    BDUModel.UserLog log = new BDUModel.UserLog();
+    EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+    EvreTix.BLL.B_User bll = new EvreTix.BLL.B_User();
+    SELSATORModel.UserLog log = new SELSATORModel.UserLog();
     BDUBLL.LogManageBLL blog = new BDUBLL.LogManageBLL();
     protected void Page_Load(object sender, EventArgs e)
     {

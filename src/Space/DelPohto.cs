@@ -4,8 +4,8 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.Common;
+using EvreTix.Components;
 
 
 public partial class Wap_Space_DelPohto : System.Web.UI.Page
@@ -13,10 +13,10 @@ public partial class Wap_Space_DelPohto : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         BDUBLL.LogManageBLL bll = new BDUBLL.LogManageBLL();
-        ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-        ZoomLa.BLL.B_User bll_user = new ZoomLa.BLL.B_User();
-        BDUModel.UserLog blog = new BDUModel.UserLog();
-        BDUModel.PicTure model = new BDUModel.PicTure();
+        EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+        EvreTix.BLL.B_User bll_user = new EvreTix.BLL.B_User();
+        SELSATORModel.UserLog blog = new SELSATORModel.UserLog();
+        SELSATORModel.PicTure model = new SELSATORModel.PicTure();
         BDUBLL.PicTure_BLL bll_pic = new BDUBLL.PicTure_BLL();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid picid = new Guid(Request.Form["logid"]);
@@ -38,7 +38,7 @@ public partial class Wap_Space_DelPohto : System.Web.UI.Page
                 Response.Write("<anchor>我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor>--");
-                Response.Write("<anchor>我的相册<go href=\"DiaryList.aspx\" method=\"post\">");
+                Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor><br />");
                 Response.Write("标题:" + model.PicName + "<br/>");

@@ -4,8 +4,8 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.Common;
+using EvreTix.Components;
 
 
 public partial class Wap_Space_EditDiary : System.Web.UI.Page
@@ -14,9 +14,9 @@ public partial class Wap_Space_EditDiary : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         BDUBLL.LogManageBLL bll = new BDUBLL.LogManageBLL();
-        ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-        ZoomLa.BLL.B_User bll_user = new ZoomLa.BLL.B_User();
-        BDUModel.UserLog log = new BDUModel.UserLog();
+        EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+        EvreTix.BLL.B_User bll_user = new EvreTix.BLL.B_User();
+        SELSATORModel.UserLog log = new SELSATORModel.UserLog();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid logid = new Guid(Request.Form["logid"]);
         string[] userinfo = userparam.Split('_');

@@ -5,24 +5,24 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
-using ZoomLa.BLL;
+using EvreTix.Common;
+using EvreTix.Components;
+using EvreTix.BLL;
 
 
 public partial class Wap_Space_FriendsList : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        BDUModel.UserLog blog = new BDUModel.UserLog();
+        SELSATORModel.UserLog blog = new SELSATORModel.UserLog();
         District md = new District();
         School ms = new School();
-        ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-        ZoomLa.BLL.B_User bll_user = new ZoomLa.BLL.B_User();
+        EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+        EvreTix.BLL.B_User bll_user = new EvreTix.BLL.B_User();
         List<Pdistrict> plst = new List<Pdistrict>();
         Pdistrict pd = new Pdistrict();
-        ZoomLa.Sns.BLL.UserTableBLL utbll = new ZoomLa.Sns.BLL.UserTableBLL();
-        ZoomLa.BLL.B_UserFriend bll = new ZoomLa.BLL.B_UserFriend();
+        EvreTix.Sns.BLL.UserTableBLL utbll = new EvreTix.Sns.BLL.UserTableBLL();
+        EvreTix.BLL.B_UserFriend bll = new EvreTix.BLL.B_UserFriend();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         string[] userinfo = userparam.Split('_');
         if (userinfo.Length == 2)
@@ -49,7 +49,7 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                 Response.Write("</anchor>】<br />");
                 if (!string.IsNullOrEmpty(Request.Form["logid"]))
                 {
-                    ZoomLa.Model.M_UserFriendTable model = new ZoomLa.Model.M_UserFriendTable();
+                    EvreTix.Model.M_UserFriendTable model = new EvreTix.Model.M_UserFriendTable();
                     Random rd = new Random();
                     model.UserID = info.UserID;
                     model.GroupID = 0;
@@ -70,10 +70,10 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                         Response.Write("添加成功！<br/>");
                     }
                 }
-                List<ZoomLa.Model.M_UserFriendTable> lst = bll.GetUserFriendByUserIDs(info.UserID);
+                List<EvreTix.Model.M_UserFriendTable> lst = bll.GetUserFriendByUserIDs(info.UserID);
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    ZoomLa.Model.M_UserFriendTable mod = lst[i];
+                    EvreTix.Model.M_UserFriendTable mod = lst[i];
                     Int32 friendid = mod.FriendID;
                     info = bll_user.GetUserByUserID(friendid);
                     Response.Write("<anchor>" + info.UserName + "<go href=\"UserInfo.aspx\" method=\"post\">");

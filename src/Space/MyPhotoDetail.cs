@@ -4,18 +4,18 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.Common;
+using EvreTix.Components;
 
 public partial class Wap_Space_MyPhotoDetail : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-        ZoomLa.BLL.B_User bll_user = new ZoomLa.BLL.B_User();
+        EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+        EvreTix.BLL.B_User bll_user = new EvreTix.BLL.B_User();
         BDUBLL.PicCateg_BLL publl = new BDUBLL.PicCateg_BLL();
-        BDUModel.PicCateg pic = new BDUModel.PicCateg();
-        BDUModel.PicTure model = new BDUModel.PicTure();
+        SELSATORModel.PicCateg pic = new SELSATORModel.PicCateg();
+        SELSATORModel.PicTure model = new SELSATORModel.PicTure();
         BDUBLL.PicTure_BLL bll = new BDUBLL.PicTure_BLL();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid picid = new Guid(Request.Form["logid"]);

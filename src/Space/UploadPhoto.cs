@@ -5,18 +5,18 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ZoomLa.Common;
-using ZoomLa.Components;
+using EvreTix.Common;
+using EvreTix.Components;
 
 public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        ZoomLa.Model.M_UserInfo info = new ZoomLa.Model.M_UserInfo();
-        ZoomLa.BLL.B_User bll_user = new ZoomLa.BLL.B_User();
+        EvreTix.Model.M_UserInfo info = new EvreTix.Model.M_UserInfo();
+        EvreTix.BLL.B_User bll_user = new EvreTix.BLL.B_User();
         BDUBLL.PicCateg_BLL publl = new BDUBLL.PicCateg_BLL();
-        BDUModel.PicCateg pic = new BDUModel.PicCateg();
-        BDUModel.PicTure model = new BDUModel.PicTure();
+        SELSATORModel.PicCateg pic = new SELSATORModel.PicCateg();
+        SELSATORModel.PicTure model = new SELSATORModel.PicTure();
         BDUBLL.PicTure_BLL bll = new BDUBLL.PicTure_BLL();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid cateID = string.IsNullOrEmpty(Request.Form["logid"]) ? System.Guid.Empty : new Guid(Request.Form["logid"].ToString().Trim());
@@ -26,7 +26,7 @@ public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
             info = bll_user.GetUserIDByUserName(userinfo[0]);
             if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
             {
-                List<BDUModel.PicCateg> lst = new List<BDUModel.PicCateg>();
+                List<SELSATORModel.PicCateg> lst = new List<SELSATORModel.PicCateg>();
                 lst = publl.GetPicCategList(info.UserID, info.UserID, null);
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                 Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
@@ -37,7 +37,7 @@ public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
                 {
                     for (int i = 0; i < lst.Count; i++)
                     {
-                        BDUModel.PicCateg nn = lst[i];
+                        SELSATORModel.PicCateg nn = lst[i];
                     }
                     Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
@@ -45,7 +45,7 @@ public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
                     Response.Write("<anchor>我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                     Response.Write("</go></anchor>--");
-                    Response.Write("<anchor>我的相片<go href=\"DiaryList.aspx\" method=\"post\">");
+                    Response.Write("<anchor>我的相片<go href=\"MyPhoto.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                     Response.Write("</go></anchor>--上传照片<br />");
                     Response.Write("一张合适的本人真实照片,会让您备受关注...<br/>");

@@ -5,20 +5,20 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
-using ZoomLa.Components;
-using ZoomLa.Common;
+using EvreTix.Components;
+using EvreTix.Common;
 
 
 
 public partial class Wap_Space_UserInfo : System.Web.UI.Page
 {
-    ZoomLa.Model.M_UserInfo user = new ZoomLa.Model.M_UserInfo();
-    ZoomLa.BLL.B_User buser = new ZoomLa.BLL.B_User();
-    ZoomLa.Sns.BLL.UserTableBLL utbll = new ZoomLa.Sns.BLL.UserTableBLL();
+    EvreTix.Model.M_UserInfo user = new EvreTix.Model.M_UserInfo();
+    EvreTix.BLL.B_User buser = new EvreTix.BLL.B_User();
+    EvreTix.Sns.BLL.UserTableBLL utbll = new EvreTix.Sns.BLL.UserTableBLL();
     BDUBLL.PicCateg_BLL bpic = new BDUBLL.PicCateg_BLL();
     BDUBLL.LogManageBLL blog = new BDUBLL.LogManageBLL();
-    BDUModel.PicCateg mpic = new BDUModel.PicCateg();
-    BDUModel.PicTure picture = new BDUModel.PicTure();
+    SELSATORModel.PicCateg mpic = new SELSATORModel.PicCateg();
+    SELSATORModel.PicTure picture = new SELSATORModel.PicTure();
     BDUBLL.PicTure_BLL bpicture = new BDUBLL.PicTure_BLL();
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -27,8 +27,8 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
         int id = DataConverter.CLng(userid);
         int logindexid = DataConverter.CLng(userparam);
         user = buser.SeachByID(id);
-        ZoomLa.Model.M_Uinfo temp = buser.GetUserBaseByuserid(id);
-        ZoomLa.Model.M_UserInfo mm = buser.GetUserByUserID(id);
+        EvreTix.Model.M_Uinfo temp = buser.GetUserBaseByuserid(id);
+        EvreTix.Model.M_UserInfo mm = buser.GetUserByUserID(id);
         Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
         Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
         Response.Write("<wml>");
@@ -50,15 +50,15 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
         Response.Write(user.UserName + "<br/>");
         Response.Write("性别：" + xinbie + "<br/><br/>");
         //查询相册
-        List<BDUModel.PicCateg> lst = new List<BDUModel.PicCateg>();
+        List<SELSATORModel.PicCateg> lst = new List<SELSATORModel.PicCateg>();
         lst = bpic.GetPicCategList(id, id, null);
         if (lst.Count > 0)
         {
             mpic = lst[0];
-            BDUModel.PicCateg categ = new BDUModel.PicCateg();
+            SELSATORModel.PicCateg categ = new SELSATORModel.PicCateg();
             BDUBLL.PicCateg_BLL bll_categ = new BDUBLL.PicCateg_BLL();
             categ = bll_categ.GetPicCateg(mpic.ID);
-            List<BDUModel.PicTure> list = new List<BDUModel.PicTure>();
+            List<SELSATORModel.PicTure> list = new List<SELSATORModel.PicTure>();
             list = bpicture.GetPicTureList(categ.ID, null);
             int piccount = list.Count;
             Response.Write("【<anchor>" + mm.UserName + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
@@ -71,7 +71,7 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
             Response.Write("<br/>【相册】<br/>相册为空!<br/>");
         }
         //查询日志
-        List<BDUModel.UserLog> template = blog.GetLogByUserID(id);
+        List<SELSATORModel.UserLog> template = blog.GetLogByUserID(id);
         if (template.Count > 0)
         {
             int logs = template.Count;

@@ -53,6 +53,8 @@ public partial class Wap_Space_AddMessage : System.Web.UI.Page
         Response.Write("<anchor>提交<go href=\"AddMessage.aspx\" method=\"post\">");
         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
         Response.Write("<postfield name=\"menu\" value=\"add\"/>");
+        Response.Write("<postfield name=\"txtTitle\" value=\"$(txtTitle)\"/>");
+        Response.Write("<postfield name=\"txtMess\" value=\"$(txtMess)\"/>");
         Response.Write("</go></anchor>");
         if (!string.IsNullOrEmpty(Request.Form["menu"]))
         {
@@ -63,6 +65,12 @@ public partial class Wap_Space_AddMessage : System.Web.UI.Page
                 {
                     if (info.Length > 1)
                     {
+                        M_UserInfo user = buser.GetUserIDByUserName(info[0]);
+                        if (info[1].Equals(Fun.md5(user.UserName + user.UserPwd).ToLower()))
+                        {
+                            B_border.Add(user.UserID, Request.Form["txtTitle"], Request.Form["txtMess"]);
+                            Response.Write("<br/>留言成功！");
+                        }
                     }
                 }
             }

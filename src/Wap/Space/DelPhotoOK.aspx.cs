@@ -40,7 +40,7 @@ public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                 Response.Write("</go></anchor>--");
 
-                Response.Write("<anchor>我的相册<go href=\"DiaryList.aspx\" method=\"post\">");
+                Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                 Response.Write("</go></anchor><br />");
 

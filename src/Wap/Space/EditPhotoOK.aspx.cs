@@ -9,6 +9,7 @@ using EvreTix.Model;
 using EvreTix.Components;
 using EvreTix.BLL;
 using BDUBLL;
+using SELSATORModel;
 
 public partial class Wap_Space_EditPhotoOK : System.Web.UI.Page
 {
@@ -57,7 +58,7 @@ public partial class Wap_Space_EditPhotoOK : System.Web.UI.Page
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                 Response.Write("</go></anchor>--");
 
-                Response.Write("<anchor>我的相册<go href=\"DiaryList.aspx\" method=\"post\">");
+                Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                 Response.Write("</go></anchor><br />");
 

@@ -44,7 +44,7 @@ public partial class Wap_Space_MyPhotoRename : System.Web.UI.Page
                 Response.Write("<anchor>我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor>--");
-                Response.Write("<anchor>我的相册<go href=\"DiaryList.aspx\" method=\"post\">");
+                Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor><br />");
                 Response.Write("标题:" + pixx.PicName + "<br/>");

@@ -1,10 +1,9 @@
 using System;
-using BDUModel;
-using ZoomLa.BLL;
-using ZoomLa.Common;
-using ZoomLa.Model;
-using ZoomLa.Components;
-using Common;
+using SELSATORModel;
+using EvreTix.BLL;
+using EvreTix.Common;
+using EvreTix.Model;
+using EvreTix.Components;
 using BDUBLL;
 public partial class Wap_Space_EditDiaryOK : System.Web.UI.Page
 {

@@ -1,12 +1,11 @@
 using System;
-using BDUModel;
-using ZoomLa.BLL;
-using ZoomLa.Common;
-using ZoomLa.Model;
-using ZoomLa.Components;
-using ZoomLa.Sns.BLL;
-using Common;
-using ZoomLa.Sns.Model;
+using SELSATORModel;
+using EvreTix.BLL;
+using EvreTix.Common;
+using EvreTix.Model;
+using EvreTix.Components;
+using EvreTix.Sns.BLL;
+using EvreTix.Sns.Model;
 public partial class Wap_Space_UserinfoModifyOK : System.Web.UI.Page
 {
     UserLog log = new UserLog();

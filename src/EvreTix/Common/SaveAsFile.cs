@@ -1,0 +1,6 @@
+namespace EvreTix.Common
+{
+    public class SaveAsFile
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace EvreTix.Model
+{
+    public class M_Uinfo
+    {
+        public bool UserSex { get; set; }
+    }
+}

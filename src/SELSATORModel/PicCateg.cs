@@ -1,0 +1,9 @@
+using System;
+
+namespace SELSATORModel
+{
+    public class PicCateg
+    {
+        public Guid ID { get; set; }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_AddDiaryOK" ContentType="text/vnd.wap.wml" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_DiaryList" ContentType="text/vnd.wap.wml" %>

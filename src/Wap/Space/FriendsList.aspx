@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_FriendsList" ContentType="text/vnd.wap.wml" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_Wap2Upload" ContentType="application/vnd.wap.xhtml+xml" %>
