@@ -61,28 +61,6 @@ public sealed class SiteFixture : IDisposable
         }
     }
 
-    public static string Sql(string sql)
-    {
-        var start = new ProcessStartInfo("sqlite3") { RedirectStandardOutput = true };
-        foreach (var arg in new[] { "-cmd", ".timeout 10000", Db, sql })
-        {
-            start.ArgumentList.Add(arg);
-        }
-        using var p = Process.Start(start);
-        string output = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
-        Assert.Equal(0, p.ExitCode);
-        return output.Trim();
-    }
-
-    public static User NewUser(bool male = false, int exp = 0)
-    {
-        string name = "t" + Guid.NewGuid().ToString("N")[..12];
-        string id = Sql($"INSERT INTO Users (UserName, UserPwd, UserExp) VALUES ('{name}', 'pw', {exp}); "
-            + $"INSERT INTO UserBase (UserID, UserSex) VALUES (last_insert_rowid(), {(male ? 1 : 0)}); SELECT last_insert_rowid();");
-        return new User(int.Parse(id), name, name + "_" + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(name + "pw"))));
-    }
-
     private static string FindRoot()
     {
         var dir = new DirectoryInfo(AppContext.BaseDirectory);
@@ -104,9 +82,27 @@ public abstract class SpaceTest(SiteFixture site)
 {
     protected readonly SiteFixture Site = site;
 
-    protected static string Sql(string sql) => SiteFixture.Sql(sql);
+    protected static string Sql(string sql)
+    {
+        var start = new ProcessStartInfo("sqlite3") { RedirectStandardOutput = true };
+        foreach (var arg in new[] { "-cmd", ".timeout 10000", SiteFixture.Db, sql })
+        {
+            start.ArgumentList.Add(arg);
+        }
+        using var p = Process.Start(start);
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        Assert.Equal(0, p.ExitCode);
+        return output.Trim();
+    }
 
-    protected static User NewUser(bool male = false, int exp = 0) => SiteFixture.NewUser(male, exp);
+    protected static User NewUser(bool male = false, int exp = 0)
+    {
+        string name = "t" + Guid.NewGuid().ToString("N")[..12];
+        string id = Sql($"INSERT INTO Users (UserName, UserPwd, UserExp) VALUES ('{name}', 'pw', {exp}); "
+            + $"INSERT INTO UserBase (UserID, UserSex) VALUES (last_insert_rowid(), {(male ? 1 : 0)}); SELECT last_insert_rowid();");
+        return new User(int.Parse(id), name, name + "_" + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(name + "pw"))));
+    }
 
     protected string Post(string page, User user, params (string Name, string Value)[] fields)
     {
