@@ -5,5 +5,6 @@ namespace SELSATORModel
     public class PicCateg
     {
         public Guid ID { get; set; }
+        public int UserID { get; set; }
     }
 }

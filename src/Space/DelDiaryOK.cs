@@ -21,7 +21,7 @@ public partial class Wap_Space_DelDiaryOK : System.Web.UI.Page
         if (userinfo.Length == 2)
         {
             info = bll.GetUserIDByUserName(userinfo[0]);
-            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
+            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()) && blog.GetUserLogByID(logid).UserID == info.UserID)
             {
                 log.ID = logid;
                 blog.DeleteLogByID(logid);
@@ -42,7 +42,7 @@ public partial class Wap_Space_DelDiaryOK : System.Web.UI.Page
                 Response.Write("删除成功!<br/>");
                 Response.Write("<anchor>返回[日记]<go href=\"DiaryList.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
-                Response.Write("<postfield name=\"logid\" value=\"logid\"/></go></anchor><br/>");
+                Response.Write("<postfield name=\"logid\" value=\"" + logid + "\"/></go></anchor><br/>");
                 Response.Write("</p>");
                 Response.Write("</card>");
                 Response.Write("</wml>");

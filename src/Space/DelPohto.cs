@@ -41,7 +41,7 @@ public partial class Wap_Space_DelPohto : System.Web.UI.Page
                 Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor><br />");
-                Response.Write("标题:" + model.PicName + "<br/>");
+                Response.Write("标题:" + HttpUtility.HtmlEncode(model.PicName) + "<br/>");
                 Response.Write("真的要删除该照片吗？<br/>");
                 Response.Write("<anchor>确认删除<go href=\"DelPhotoOK.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");

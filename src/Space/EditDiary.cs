@@ -23,7 +23,7 @@ public partial class Wap_Space_EditDiary : System.Web.UI.Page
         if (userinfo.Length == 2)
         {
             info = bll_user.GetUserIDByUserName(userinfo[0]);
-            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
+            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()) && bll.GetUserLogByID(logid).UserID == info.UserID)
             {
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                 Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
@@ -43,9 +43,9 @@ public partial class Wap_Space_EditDiary : System.Web.UI.Page
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor>--编辑日记<br />");
                 Response.Write("<b>修改日记标题12字内(可以不写)</b><br />");
-                Response.Write("<input value=\"" + logtitle + "\" name=\"logtitle\" size=\"12\" maxlength=\"12\" /><br/>");
+                Response.Write("<input value=\"" + HttpUtility.HtmlEncode(logtitle) + "\" name=\"logtitle\" size=\"12\" maxlength=\"12\" /><br/>");
                 Response.Write("<b>修改日记内容</b><br/>");
-                Response.Write("<input value=\"" + logcontext + "\" name=\"logcontext\" maxlength=\"4000\" /><br/>");
+                Response.Write("<input value=\"" + HttpUtility.HtmlEncode(logcontext) + "\" name=\"logcontext\" maxlength=\"4000\" /><br/>");
                 Response.Write("<anchor title=\"go\">");
                 Response.Write(" <go href=\"EditDiaryOK.aspx\" method=\"post\">");
                 Response.Write("<setvar name=\"logtitle\" value=\"\"/>");

@@ -56,7 +56,7 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                     model.FriendID = DataConverter.CLng(Request.Form["logid"]);
                     model.FriendState = 1;
                     String output = bll.InsertUserFriend(model);
-                    if (output == "" && output == null)
+                    if (output == "" || output == null)
                     {
                         Response.Write("添加失败！<br/>");
                     }
@@ -76,7 +76,7 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                     EvreTix.Model.M_UserFriendTable mod = lst[i];
                     Int32 friendid = mod.FriendID;
                     info = bll_user.GetUserByUserID(friendid);
-                    Response.Write("<anchor>" + info.UserName + "<go href=\"UserInfo.aspx\" method=\"post\">");
+                    Response.Write("<anchor>" + HttpUtility.HtmlEncode(info.UserName) + "<go href=\"UserInfo.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                     Response.Write("<postfield name=\"userid\" value=\"" + info.UserID + "\"/></go>");
                     Response.Write("</anchor><br />");

@@ -40,7 +40,7 @@ public partial class Wap_Space_MyPhotoDetail : System.Web.UI.Page
                 Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor><br />");
-                Response.Write("标题:" + model.PicName + "");
+                Response.Write("标题:" + HttpUtility.HtmlEncode(model.PicName) + "");
                 Response.Write("<br/><img src='" + model.PicUrl + "' alt='pic'/>");
                 Response.Write("<br/><anchor>修改标题<go href=\"MyPhotoRename.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");

@@ -57,6 +57,13 @@ public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
                     Response.Write("</card>");
                     Response.Write("</wml>");
                 }
+                else
+                {
+                    Response.Write("对不起！你没有相册！无法上传相片！");
+                    Response.Write("</p>");
+                    Response.Write("</card>");
+                    Response.Write("</wml>");
+                }
             }
         }
     }

@@ -35,8 +35,8 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
         Response.Write("<card id=\"main\" title=\"" + SiteConfig.SiteInfo.SiteName + "\">");
         Response.Write("<p align=\"left\">");
         Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
-        Response.Write("</go></anchor>--" + mm.UserName + "的首页<br />");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(userparam) + "\"/>");
+        Response.Write("</go></anchor>--" + HttpUtility.HtmlEncode(mm.UserName) + "的首页<br />");
         string xinbie = "";
         if (temp.UserSex == true)
         {
@@ -47,7 +47,7 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
             xinbie = "女生";
         }
         utbll.GetMoreinfoByUserid(id);
-        Response.Write(user.UserName + "<br/>");
+        Response.Write(HttpUtility.HtmlEncode(user.UserName) + "<br/>");
         Response.Write("性别：" + xinbie + "<br/><br/>");
         //查询相册
         List<SELSATORModel.PicCateg> lst = new List<SELSATORModel.PicCateg>();
@@ -61,9 +61,9 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
             List<SELSATORModel.PicTure> list = new List<SELSATORModel.PicTure>();
             list = bpicture.GetPicTureList(categ.ID, null);
             int piccount = list.Count;
-            Response.Write("【<anchor>" + mm.UserName + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
-            Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
-            Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+            Response.Write("【<anchor>" + HttpUtility.HtmlEncode(mm.UserName) + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
+            Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(userparam) + "\"/>");
+            Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
             Response.Write("</go></anchor>】 " + piccount + "张<br />");
         }
         else
@@ -75,9 +75,9 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
         if (template.Count > 0)
         {
             int logs = template.Count;
-            Response.Write("【<anchor>" + mm.UserName + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
-            Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
-            Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+            Response.Write("【<anchor>" + HttpUtility.HtmlEncode(mm.UserName) + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
+            Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(userparam) + "\"/>");
+            Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
             Response.Write("</go></anchor>】 " + logs + "篇<br />");
         }
         else
@@ -85,7 +85,7 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
             Response.Write("【日记】<br/>暂时还没有日记！<br/>");
         }
         Response.Write("<br />【<anchor>返回我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(userparam) + "\"/>");
         Response.Write("</go></anchor>】");
         Response.Write("</p>");
         Response.Write("</card>");

@@ -92,6 +92,35 @@ public class DiaryTests(SiteFixture site) : SpaceTest(site)
     }
 
     [Fact]
+    public void OnlyTheOwnerEditsOrDeletesADiary()
+    {
+        var owner = NewUser();
+        var other = NewUser();
+        string id = Write(owner, "私事", "秘密");
+
+        Assert.Equal("", Post("EditDiary.aspx", other, ("logid", id)));
+        Assert.Equal("", Post("EditDiaryOK.aspx", other, ("logid", id), ("logtitle", "改了"), ("logcontext", "改了")));
+        Assert.Equal("", Post("DelDiaryOK.aspx", other, ("logid", id)));
+        Assert.Equal("私事|秘密", Sql($"SELECT LogTitle, LogContext FROM UserLog WHERE ID = '{id}'"));
+    }
+
+    [Fact]
+    public void AmpersandsAndQuotesAreEscapedOnEveryDiaryPage()
+    {
+        var owner = NewUser();
+        var reader = NewUser();
+        string id = Write(owner, "猫 & \"狗\"", "猫 & \"狗\"");
+        foreach (var page in new[] { "DiaryList", "DiaryPreview", "EditDiary" })
+        {
+            Assert.Contains("猫 &amp; &quot;狗&quot;", Wml(Post(page + ".aspx", owner, ("logid", id))));
+        }
+        foreach (var page in new[] { "UserDiaryList", "UserDiaryView" })
+        {
+            Assert.Contains("猫 &amp; &quot;狗&quot;", Wml(Post(page + ".aspx", reader, ("userid", owner.Id.ToString()), ("loguser", owner.Id.ToString()), ("logid", id))));
+        }
+    }
+
+    [Fact]
     public void AnotherUserListsAndReadsTheDiaries()
     {
         var owner = NewUser();

@@ -77,6 +77,21 @@ public class FriendTests(SiteFixture site) : SpaceTest(site)
     }
 
     [Fact]
+    public void NamesWithAnAmpersandAreEscapedWhereOthersSeeThem()
+    {
+        string school = "t" + Guid.NewGuid().ToString("N");
+        var a = NewUser();
+        var b = NewUser();
+        SaveProfile(a, school);
+        Sql($"UPDATE Users SET UserName = UserName || '&co' WHERE UserID = {a.Id}");
+        string id = a.Id.ToString();
+        foreach (var page in new[] { "AdvSearchResult", "UserInfo", "UserDiaryList", "UserPhotoList", "FriendsList" })
+        {
+            Assert.Contains(a.Name + "&amp;co", Wml(Post(page + ".aspx", b, ("sexs", "1"), ("school", school), ("userid", id), ("logid", id))));
+        }
+    }
+
+    [Fact]
     public void SearchThatFindsNobodySaysSo()
     {
         string page = Post("AdvSearchResult.aspx", NewUser(), ("sexs", "0"), ("school", "t" + Guid.NewGuid().ToString("N")));

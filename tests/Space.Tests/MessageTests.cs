@@ -8,7 +8,8 @@ public class MessageTests(SiteFixture site) : SpaceTest(site)
     public void MessageIsSavedForAGoodTokenOnly()
     {
         var user = NewUser();
-        string form = Post("AddMessage.aspx", user);
+        string form = Wml(Post("AddMessage.aspx", user));
+        Assert.Contains("<go href=\"/Wap/WapUser.aspx\" method=\"post\">", form);
         Assert.Contains("<postfield name=\"txtTitle\" value=\"$(txtTitle)\"/><postfield name=\"txtMess\" value=\"$(txtMess)\"/>", form);
 
         Assert.Contains("留言成功！", Post("AddMessage.aspx", user, ("menu", "add"), ("txtTitle", "你好"), ("txtMess", "交个朋友")));

@@ -5,7 +5,7 @@ namespace Space.Tests;
 
 public class PhotoTests(SiteFixture site) : SpaceTest(site)
 {
-    private string Upload(User user, string album, string title, byte[] bytes, string fileName)
+    private string UploadPage(User user, string album, string title, byte[] bytes, string fileName)
     {
         var form = new MultipartFormDataContent
         {
@@ -13,16 +13,24 @@ public class PhotoTests(SiteFixture site) : SpaceTest(site)
             { new StringContent(album), "logid" },
             { new StringContent(user.Token), "log" }
         };
-        var file = new ByteArrayContent(bytes);
-        file.Headers.ContentType = new MediaTypeHeaderValue("image/gif");
-        form.Add(file, "logcontext", fileName);
-        Assert.Contains("保存照片成功.", Send("UploadPhotoOK.aspx", form));
-        return Sql($"SELECT ID FROM PicTure WHERE PicCategID = '{album}' AND PicUrl = '/UploadFiles/User/{fileName}'");
+        if (bytes != null)
+        {
+            var file = new ByteArrayContent(bytes);
+            file.Headers.ContentType = new MediaTypeHeaderValue("image/gif");
+            form.Add(file, "logcontext", fileName);
+        }
+        return Send("UploadPhotoOK.aspx", form);
     }
 
-    private string Upload(User user, string album, string title)
+    private string Upload(User user, string album, string title, byte[] bytes = null)
     {
-        return Upload(user, album, title, "GIF89a"u8.ToArray(), "t" + Guid.NewGuid().ToString("N") + ".gif");
+        Assert.Contains("保存照片成功.", UploadPage(user, album, title, bytes ?? "GIF89a"u8.ToArray(), "photo.gif"));
+        return Sql($"SELECT ID FROM PicTure WHERE PicCategID = '{album}' AND PicName = '{title}'");
+    }
+
+    private byte[] Served(string id)
+    {
+        return Site.Http.GetByteArrayAsync(Sql($"SELECT PicUrl FROM PicTure WHERE ID = '{id}'").TrimStart('/')).Result;
     }
 
     private static void AssertAlbumAnchor(string page, User user, string name = "我的相册")
@@ -61,19 +69,19 @@ public class PhotoTests(SiteFixture site) : SpaceTest(site)
         string xhtml = response.Content.ReadAsStringAsync().Result;
         Assert.Contains("<form enctype=\"multipart/form-data\" action =\"UploadPhotoOK.aspx\"", xhtml);
         Assert.Contains($"name=\"logid\"  value=\"{album}\"", xhtml);
+        Assert.Contains("<form id=\"form1\" action=\"/Wap/WapDefault.aspx\"", xhtml);
 
         byte[] bytes = [71, 73, 70, 56, 57, 97, 1, 0, 1, 0, 0, 0, 0, 59];
-        string name = "t" + Guid.NewGuid().ToString("N") + ".gif";
-        string first = Upload(user, album, "城墙", bytes, name);
+        string first = Upload(user, album, "城墙", bytes);
         string second = Upload(user, album, "钟楼");
         Assert.NotEqual("", first);
         Assert.NotEqual("", second);
 
         myPhoto = Post("MyPhoto.aspx", user);
         Assert.Contains($"标题:<anchor>城墙<go href=\"MyPhotoDetail.aspx\" method=\"post\"><postfield name=\"log\" value=\"{user.Token}\"/><postfield name=\"logid\" value=\"{first}\"/>", myPhoto);
-        Assert.Contains($"<img src='/UploadFiles/User/{name}'", myPhoto);
+        Assert.Contains($"<img src='{Sql($"SELECT PicUrl FROM PicTure WHERE ID = '{first}'")}'", myPhoto);
         Assert.Contains($"<go href=\"DelPhoto.aspx\" method=\"post\"><postfield name=\"log\" value=\"{user.Token}\"/><postfield name=\"logid\" value=\"{second}\"/>", myPhoto);
-        Assert.Equal(bytes, Site.Http.GetByteArrayAsync("UploadFiles/User/" + name).Result);
+        Assert.Equal(bytes, Served(first));
     }
 
     [Fact]
@@ -123,6 +131,57 @@ public class PhotoTests(SiteFixture site) : SpaceTest(site)
         Assert.Contains("删除成功!", done);
         AssertAlbumAnchor(done, user);
         Assert.Equal(kept, Sql($"SELECT ID FROM PicTure WHERE PicCategID = '{album}'"));
+    }
+
+    [Fact]
+    public void SameNamedUploadsAreKeptApartAndOnlyPicturesAreSaved()
+    {
+        var a = NewUser();
+        var b = NewUser();
+        string fromA = Upload(a, NewAlbum(a), "甲", "GIF89a-a"u8.ToArray());
+        string fromB = Upload(b, NewAlbum(b), "乙", "GIF89a-b"u8.ToArray());
+        Assert.Equal("GIF89a-a"u8.ToArray(), Served(fromA));
+        Assert.Equal("GIF89a-b"u8.ToArray(), Served(fromB));
+
+        string album = NewAlbum(a);
+        Assert.Contains("保存照片失败", UploadPage(a, album, "笔记", "notes"u8.ToArray(), "notes.txt"));
+        Assert.Contains("保存照片失败", UploadPage(a, album, "无图", null, null));
+        Assert.Equal("0", Sql($"SELECT COUNT(*) FROM PicTure WHERE PicCategID = '{album}'"));
+    }
+
+    [Fact]
+    public void OnlyTheOwnerRenamesOrDeletesAPhoto()
+    {
+        var owner = NewUser();
+        var other = NewUser();
+        string id = Upload(owner, NewAlbum(owner), "自己的");
+        Assert.Equal("", Post("EditPhotoOK.aspx", other, ("logid", id), ("logtitle", "别人的")));
+        Assert.Equal("", Post("DelPhotoOK.aspx", other, ("logid", id)));
+        Assert.Equal("自己的", Sql($"SELECT PicName FROM PicTure WHERE ID = '{id}'"));
+    }
+
+    [Fact]
+    public void AmpersandsAndQuotesAreEscapedOnEveryPhotoPage()
+    {
+        var owner = NewUser();
+        var viewer = NewUser();
+        string id = Upload(owner, NewAlbum(owner), "塔 & \"楼\"");
+        foreach (var page in new[] { "MyPhoto", "MyPhotoDetail", "MyPhotoRename", "DelPhoto" })
+        {
+            Assert.Contains("塔 &amp; &quot;楼&quot;", Wml(Post(page + ".aspx", owner, ("logid", id))));
+        }
+        foreach (var page in new[] { "UserPhotoList", "UserPhoto" })
+        {
+            Assert.Contains("塔 &amp; &quot;楼&quot;", Wml(Post(page + ".aspx", viewer, ("userid", owner.Id.ToString()), ("logid", id))));
+        }
+    }
+
+    [Fact]
+    public void WithoutAnAlbumUploadAndAnotherUsersPhotosSaySo()
+    {
+        var owner = NewUser();
+        Assert.Contains("对不起！你没有相册！无法上传相片！", Wml(Post("UploadPhoto.aspx", owner)));
+        Assert.Contains(owner.Name + "的相片", Wml(Post("UserPhotoList.aspx", NewUser(), ("userid", owner.Id.ToString()))));
     }
 
     [Fact]

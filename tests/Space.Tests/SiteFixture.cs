@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Space.Tests;
@@ -115,6 +117,13 @@ public abstract class SpaceTest(SiteFixture site)
         var response = Site.Http.PostAsync("Wap/Space/" + page, content).Result;
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         return response.Content.ReadAsStringAsync().Result;
+    }
+
+    protected static string Wml(string page)
+    {
+        // &nbsp; is declared by the WML DTD, which is not fetched here.
+        XDocument.Load(XmlReader.Create(new StringReader(page.Replace("&nbsp;", "&#160;")), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }));
+        return page;
     }
 
     protected static string NewAlbum(User user)

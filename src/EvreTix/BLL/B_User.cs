@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Linq;
 using System.Web;
@@ -52,7 +53,8 @@ namespace EvreTix.BLL
 
         private M_UserInfo GetUser(string sql, object value)
         {
-            return SqlHelper.ExecuteList(sql, ReadUser, value).FirstOrDefault() ?? new M_UserInfo();
+            // A name nobody has gets a password that no posted token can match.
+            return SqlHelper.ExecuteList(sql, ReadUser, value).FirstOrDefault() ?? new M_UserInfo { UserPwd = Guid.NewGuid().ToString() };
         }
 
         private static M_UserInfo ReadUser(IDataRecord r)

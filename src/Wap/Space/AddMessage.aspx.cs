@@ -29,29 +29,29 @@ public partial class Wap_Space_AddMessage : System.Web.UI.Page
 
         string log = string.IsNullOrEmpty(Request.Form["log"]) ? "" : Request.Form["log"].ToString().Trim();
 
-        Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"Wap/WapDefault.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+        Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(log) + "\"/>");
         Response.Write("</go></anchor> | ");
 
-        Response.Write("<anchor>个人空间<go href=\"Wap/WapUser.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+        Response.Write("<anchor>个人空间<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(log) + "\"/>");
         Response.Write("</go></anchor> | ");
 
         Response.Write("<anchor>社区论坛<go href=\"/Wap/WapForum/Default.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(log) + "\"/>");
         Response.Write("</go></anchor> | ");
 
-        Response.Write("<anchor>  退出<go href=\"Wap/OutLogin.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+        Response.Write("<anchor>  退出<go href=\"/Wap/OutLogin.aspx\" method=\"post\">");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(log) + "\"/>");
         Response.Write("</go>");
         Response.Write("</anchor><br/>");
 
         Response.Write("<br/>留言板:<br/>");
-        Response.Write("标题:<input type='text' name='txtTitle' size='15' maxlength='50'><br/>");
-        Response.Write("留言:<input type='text' name='txtMess' size='15' maxlength='255'><br/>");
+        Response.Write("标题:<input type='text' name='txtTitle' size='15' maxlength='50'/><br/>");
+        Response.Write("留言:<input type='text' name='txtMess' size='15' maxlength='255'/><br/>");
 
         Response.Write("<anchor>提交<go href=\"AddMessage.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+        Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(log) + "\"/>");
         Response.Write("<postfield name=\"menu\" value=\"add\"/>");
         Response.Write("<postfield name=\"txtTitle\" value=\"$(txtTitle)\"/>");
         Response.Write("<postfield name=\"txtMess\" value=\"$(txtMess)\"/>");

@@ -75,7 +75,7 @@ public partial class Wap_Space_AdvSearchResult : System.Web.UI.Page
                     {
                         UserMoreinfo mom1 = IlistUsermore[e1];
 
-                        Response.Write("<anchor>" + mom1.UserName + "<go href=\"UserInfo.aspx\" method=\"post\">");
+                        Response.Write("<anchor>" + HttpUtility.HtmlEncode(mom1.UserName) + "<go href=\"UserInfo.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                         Response.Write("<postfield name=\"logid\" value=\"" + userinfo.UserID + "\"/>");
                         Response.Write("<postfield name=\"userid\" value=\"" + mom1.UserID + "\"/></go>");

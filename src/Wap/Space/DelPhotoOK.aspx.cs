@@ -23,7 +23,7 @@ public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
         if (info.Length == 2)
         {
             this.info = bll.GetUserIDByUserName(info[0]);
-            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()))
+            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()) && new PicCateg_BLL().GetPicCateg(ture.GetPic(logid).PicCategID).UserID == this.info.UserID)
             {
 
                 ture.DelPic(logid);
@@ -47,7 +47,7 @@ public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
                 Response.Write("删除成功!<br/>");
                 Response.Write("<anchor>返回[相册]<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"logid\" value=\"logid\"/></go></anchor><br/>");
+                Response.Write("<postfield name=\"logid\" value=\"" + logid + "\"/></go></anchor><br/>");
 
                 Response.Write("</p>");
                 Response.Write("</card>");

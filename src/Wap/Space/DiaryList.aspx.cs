@@ -56,7 +56,7 @@ public partial class Wap_Space_DiaryList : System.Web.UI.Page
                     for (int i = 0; i < list.Count; i++)
                     {
                         UserLog userLog = list[i];
-                        Response.Write("<anchor>" + userLog.LogTitle + "<go href=\"DiaryPreview.aspx\" method=\"post\">");
+                        Response.Write("<anchor>" + HttpUtility.HtmlEncode(userLog.LogTitle) + "<go href=\"DiaryPreview.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                         Response.Write("<postfield name=\"logid\" value=\"" + userLog.ID + "\"/></go>");
                         Response.Write("</anchor>");

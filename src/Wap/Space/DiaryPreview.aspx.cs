@@ -56,9 +56,9 @@ public partial class Wap_Space_DiaryPreview : System.Web.UI.Page
 
 
                 SELSATORModel.UserLog SLOG = Logbll.GetUserLogByID(Logid);
-                Response.Write("日记标题： " + SLOG.LogTitle + "<br />");
+                Response.Write("日记标题： " + HttpUtility.HtmlEncode(SLOG.LogTitle) + "<br />");
                 Response.Write("发表时间： " + SLOG.CreatDate + "<br/>");
-                Response.Write("内容： <br/>" + SLOG.LogContext.Replace("<p>", "").Replace("</p>", "") + "<br/>");
+                Response.Write("内容： <br/>" + HttpUtility.HtmlEncode(SLOG.LogContext.Replace("<p>", "").Replace("</p>", "")) + "<br/>");
                 Response.Write("</p>");
                 Response.Write("</card>");
                 Response.Write("</wml>");

@@ -64,7 +64,7 @@ public partial class Wap_Space_MyPhoto : System.Web.UI.Page
                     for (int i = 0; i < tlist.Count; i++)
                     {
                         picture = tlist[i];
-                        Response.Write("<br/>标题:<anchor>" + picture.PicName + "<go href=\"MyPhotoDetail.aspx\" method=\"post\">");
+                        Response.Write("<br/>标题:<anchor>" + HttpUtility.HtmlEncode(picture.PicName) + "<go href=\"MyPhotoDetail.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + Txtlog + "\"/>");
                         Response.Write("<postfield name=\"logid\" value=\"" + picture.ID + "\"/></go>");
                         Response.Write("</anchor><br/>");

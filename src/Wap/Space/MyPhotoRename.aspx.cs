@@ -47,9 +47,9 @@ public partial class Wap_Space_MyPhotoRename : System.Web.UI.Page
                 Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor><br />");
-                Response.Write("标题:" + pixx.PicName + "<br/>");
+                Response.Write("标题:" + HttpUtility.HtmlEncode(pixx.PicName) + "<br/>");
                 Response.Write("<br/><img src='" + pixx.PicUrl + "' alt='pic'/><br/>");
-                Response.Write("<input value=\"" + pixx.PicName + "\" name=\"logtitle\" size=\"14\" maxlength=\"15\" /><br/>");
+                Response.Write("<input value=\"" + HttpUtility.HtmlEncode(pixx.PicName) + "\" name=\"logtitle\" size=\"14\" maxlength=\"15\" /><br/>");
                 Response.Write("<anchor title=\"go\">");
                 Response.Write(" <go href=\"EditPhotoOK.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");

@@ -44,9 +44,14 @@ public partial class Wap_Space_UploadPhotoOK : System.Web.UI.Page
                 {
                     FileSystemObject.Create(saveFilePath, FsoMethod.Folder);
                 }
-                string fileName = System.IO.Path.GetFileName(file.FileName);
-                file.SaveAs(saveFilePath + fileName);
-                SetPic((saveDir+fileName).Replace("//","/"), logtitle);
+                string extension = file == null ? "" : System.IO.Path.GetExtension(file.FileName).ToLower();
+                bool saved = Array.IndexOf(new string[] { ".jpg", ".jpeg", ".gif", ".png", ".bmp", ".wbmp" }, extension) >= 0;
+                if (saved)
+                {
+                    string fileName = Guid.NewGuid().ToString("N") + extension;
+                    file.SaveAs(saveFilePath + fileName);
+                    SetPic((saveDir+fileName).Replace("//","/"), logtitle);
+                }
 
                 if (logcontext != null && logcontext != "")
                 {
@@ -70,7 +75,7 @@ public partial class Wap_Space_UploadPhotoOK : System.Web.UI.Page
                 Response.Write("<anchor>我的相片<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Txtlog + "\"/>");
                 Response.Write("</go></anchor><br />");
-                Response.Write("保存照片成功.<br/>");
+                Response.Write(saved ? "保存照片成功.<br/>" : "保存照片失败,请选择图片文件.<br/>");
                 Response.Write("<anchor>继续上传照片<go href=\"Wap2Upload.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Txtlog + "\"/>");
                 Response.Write("<postfield name=\"logid\" value=\"" + this.ViewState["LogID"] + "\"/>");

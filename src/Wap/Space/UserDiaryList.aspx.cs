@@ -48,12 +48,12 @@ public partial class Wap_Space_UserDiaryList : System.Web.UI.Page
 
                 uinfo = bll.GetUserByUserID(DataConverter.CLng(userid));
 
-                Response.Write("<anchor>" + uinfo.UserName + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(uinfo.UserName) + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
                 Response.Write("</go></anchor>--");
 
-                Response.Write(uinfo.UserName + "的日记<br />");
+                Response.Write(HttpUtility.HtmlEncode(uinfo.UserName) + "的日记<br />");
 
 
                 List<UserLog> list = logBLL.GetLogByUserID(uinfo.UserID);
@@ -63,9 +63,9 @@ public partial class Wap_Space_UserDiaryList : System.Web.UI.Page
                     for (int i = 0; i < list.Count; i++)
                     {
                         UserLog userLog = list[i];
-                        Response.Write("<anchor>" + userLog.LogTitle + "<go href=\"UserDiaryView.aspx\" method=\"post\">");
+                        Response.Write("<anchor>" + HttpUtility.HtmlEncode(userLog.LogTitle) + "<go href=\"UserDiaryView.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                        Response.Write("<postfield name=\"loguser\" value=\"" + userid + "\"/>");
+                        Response.Write("<postfield name=\"loguser\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
                         Response.Write("<postfield name=\"logid\" value=\"" + userLog.ID + "\"/></go>");
                         Response.Write("</anchor><br />");
                     }

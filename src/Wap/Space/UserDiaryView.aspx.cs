@@ -48,21 +48,21 @@ public partial class Wap_Space_UserDiaryView : System.Web.UI.Page
 
                 uinfo = bll.GetUserByUserID(DataConverter.CLng(loguser));
 
-                Response.Write("<anchor>" + uinfo.UserName + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(uinfo.UserName) + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + loguser + "\"/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(loguser) + "\"/>");
                 Response.Write("</go></anchor>--");
 
-                Response.Write("<anchor>" + uinfo.UserName + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(uinfo.UserName) + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + loguser + "\"/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(loguser) + "\"/>");
                 Response.Write("</go></anchor><br/>");
 
                 Guid logid2 = new Guid(logid);
                 this.log = logBLL.GetUserLogByID(logid2);
-                Response.Write("日记标题： " + this.log.LogTitle + "<br />");
+                Response.Write("日记标题： " + HttpUtility.HtmlEncode(this.log.LogTitle) + "<br />");
                 Response.Write("发表时间： " + this.log.CreatDate + "<br/>");
-                Response.Write("内容： <br/>" + this.log.LogContext.Replace("<p>", "").Replace("</p>", "") + "<br/>");
+                Response.Write("内容： <br/>" + HttpUtility.HtmlEncode(this.log.LogContext.Replace("<p>", "").Replace("</p>", "")) + "<br/>");
 
                 Response.Write("<br />【<anchor>返回我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");

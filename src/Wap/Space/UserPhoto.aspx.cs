@@ -48,19 +48,19 @@ public partial class Wap_Space_UserPhoto : System.Web.UI.Page
 
                 uinfo = bll.GetUserByUserID(DataConverter.CLng(userid));
 
-                Response.Write("<anchor>" + uinfo.UserName + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(uinfo.UserName) + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
                 Response.Write("</go></anchor>--");
 
-                Response.Write("<anchor>" + uinfo.UserName + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(uinfo.UserName) + "的相片<go href=\"UserPhotoList.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + userid + "\"/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");
                 Response.Write("</go></anchor><br/>");
 
                 pic = pBLL.GetPic(picid);
 
-                Response.Write("标题:" + pic.PicName + "");
+                Response.Write("标题:" + HttpUtility.HtmlEncode(pic.PicName) + "");
                 Response.Write("<br/><img src='"+pic.PicUrl+"' alt='pic'/>");
                 Response.Write("");
                 Response.Write("<br /><br/>【<anchor>返回我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");

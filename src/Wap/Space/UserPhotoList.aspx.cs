@@ -52,17 +52,17 @@ public partial class Wap_Space_UserPhotoList : System.Web.UI.Page
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor>--");
                 M_UserInfo muif = bll.GetUserByUserID(UserID);
-                Response.Write("<anchor>" + muif.UserName + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
+                Response.Write("<anchor>" + HttpUtility.HtmlEncode(muif.UserName) + "的首页<go href=\"UserInfo.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
-                Response.Write("<postfield name=\"userid\" value=\"" + Userid + "\"/>");
-                Response.Write("</go></anchor>----" + muif.UserName + "的相片<br/>");
+                Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(Userid) + "\"/>");
+                Response.Write("</go></anchor>----" + HttpUtility.HtmlEncode(muif.UserName) + "的相片<br/>");
 
                 PicCateg mpic = new PicCateg();
                 PicTure px = new PicTure();
                 List<PicCateg> listpic = new List<PicCateg>();
                 listpic = bllu.GetPicCategList(UserID, UserID, null);
 
-                mpic = listpic[0];
+                mpic = listpic.Count > 0 ? listpic[0] : mpic;
                 SELSATORModel.PicCateg mpic1 = new PicCateg();
                 BDUBLL.PicCateg_BLL bpic1 = new BDUBLL.PicCateg_BLL();
 
@@ -72,14 +72,14 @@ public partial class Wap_Space_UserPhotoList : System.Web.UI.Page
                  for (int i = 0; i < listpx.Count;i++ )
                 {
                     px = listpx[i];
-                    Response.Write("<br/>标题:<anchor>" + px.PicName + "<go href=\"UserPhoto.aspx\" method=\"post\">");
+                    Response.Write("<br/>标题:<anchor>" + HttpUtility.HtmlEncode(px.PicName) + "<go href=\"UserPhoto.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
-                    Response.Write("<postfield name=\"userid\" value=\"" + Userid + "\"/>");
+                    Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(Userid) + "\"/>");
                     Response.Write("<postfield name=\"logid\" value=\"" + px.ID + "\"/></go>");
                     Response.Write("</anchor><br/>");
                     Response.Write("<anchor><img src='"+px.PicUrl+"' alt='pic'/><go href=\"UserPhoto.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
-                    Response.Write("<postfield name=\"userid\" value=\"" + Userid + "\"/>");
+                    Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(Userid) + "\"/>");
                     Response.Write("<postfield name=\"logid\" value=\"" + px.ID + "\"/></go>");
                     Response.Write("</anchor><br/>");
                 }

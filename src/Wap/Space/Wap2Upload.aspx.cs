@@ -32,7 +32,7 @@ public partial class Wap_Space_Wap2Upload : System.Web.UI.Page
             if (values[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
             {
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n");
-                Response.Write("<!DOCTYPE html PUBLIC \"-//WAPFORUM//DTD XHTML Mobile 1.0//EN\"" + "\""
+                Response.Write("<!DOCTYPE html PUBLIC \"-//WAPFORUM//DTD XHTML Mobile 1.0//EN\"" + " \""
                     + "http://www.wapforum.org/DTD/xhtml-mobile10.dtd" + "\"" + ">\r\n");
 
                 Response.Write("<html xmlns=\"http://www.w3.org/1999/xhtml\">\r\n");
@@ -41,7 +41,7 @@ public partial class Wap_Space_Wap2Upload : System.Web.UI.Page
                 Response.Write("<title>上传</title>\r\n");
                 Response.Write("</head> \r\n");
                 Response.Write("<body>\r\n");
-                Response.Write("<form action=\"/Wap/WapDefault.aspx\" method=\"post\">\r\n");
+                Response.Write("<form id=\"form1\" action=\"/Wap/WapDefault.aspx\" method=\"post\">\r\n");
                 Response.Write("<a href=\"#\" onclick=\"document.getElementById('form1').submit();return false;\">" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "</a>\r\n");
                 Response.Write("<input type=\"hidden\"  name=\"log\" value=\"" + Log + "\" /></form>\r\n");
 

@@ -27,7 +27,7 @@ public partial class Wap_Space_EditDiaryOK : System.Web.UI.Page
         if (cess.Length == 2)//验证用户合法性
         {
             info = bll.GetUserIDByUserName(cess[0]);
-            if (cess[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
+            if (cess[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()) && blog.GetUserLogByID(logid).UserID == info.UserID)
             {
                 string logtitle = Request.Form["logtitle"];
                 string logcontext = Request.Form["logcontext"];
@@ -52,7 +52,7 @@ public partial class Wap_Space_EditDiaryOK : System.Web.UI.Page
                 Response.Write("修改成功!<br/>");
                 Response.Write("<anchor>返回[日记]<go href=\"DiaryList.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + f + "\"/>");
-                Response.Write("<postfield name=\"logid\" value=\"logid\"/></go></anchor><br/>");
+                Response.Write("<postfield name=\"logid\" value=\"" + logid + "\"/></go></anchor><br/>");
                 Response.Write("</p>");
                 Response.Write("</card>");
                 Response.Write("</wml>");
