@@ -28,9 +28,14 @@ public class PhotoTests(SiteFixture site) : SpaceTest(site)
         return Sql($"SELECT ID FROM PicTure WHERE PicCategID = '{album}' AND PicName = '{title}'");
     }
 
+    private static string Url(string id)
+    {
+        return Sql($"SELECT PicUrl FROM PicTure WHERE ID = '{id}'");
+    }
+
     private byte[] Served(string id)
     {
-        return Site.Http.GetByteArrayAsync(Sql($"SELECT PicUrl FROM PicTure WHERE ID = '{id}'").TrimStart('/')).Result;
+        return Site.Http.GetByteArrayAsync(Url(id).TrimStart('/')).Result;
     }
 
     private static void AssertAlbumAnchor(string page, User user, string name = "我的相册")
@@ -79,7 +84,7 @@ public class PhotoTests(SiteFixture site) : SpaceTest(site)
 
         myPhoto = Post("MyPhoto.aspx", user);
         Assert.Contains($"标题:<anchor>城墙<go href=\"MyPhotoDetail.aspx\" method=\"post\"><postfield name=\"log\" value=\"{user.Token}\"/><postfield name=\"logid\" value=\"{first}\"/>", myPhoto);
-        Assert.Contains($"<img src='{Sql($"SELECT PicUrl FROM PicTure WHERE ID = '{first}'")}'", myPhoto);
+        Assert.Contains($"<img src='{Url(first)}'", myPhoto);
         Assert.Contains($"<go href=\"DelPhoto.aspx\" method=\"post\"><postfield name=\"log\" value=\"{user.Token}\"/><postfield name=\"logid\" value=\"{second}\"/>", myPhoto);
         Assert.Equal(bytes, Served(first));
     }
