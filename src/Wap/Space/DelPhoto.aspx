@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_DelPohto" ContentType="text/vnd.wap.wml" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Wap_Space_DelPhoto" ContentType="text/vnd.wap.wml" %>

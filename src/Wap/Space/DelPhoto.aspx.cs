@@ -8,7 +8,7 @@ using EvreTix.Common;
 using EvreTix.Components;
 
 
-public partial class Wap_Space_DelPohto : System.Web.UI.Page
+public partial class Wap_Space_DelPhoto : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
