@@ -23,7 +23,6 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
         if (str.Length == 2)
         {
             info = buser.GetUserIDByUserName(str[0]);
-            string md5str = Fun.md5(info.UserName + info.UserPwd);
             if (str[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
             {
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
@@ -66,9 +65,7 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
                                         for (int k = 0; k < distlist.Count; k++)
                                         {
                                             Pdistrict district = distlist[k];
-                                            string distName = "";
-                                            distName = district.Name;
-                                            Response.Write("<option value=\"" + district.Dcode + "\">" + distName + "</option>");
+                                            Response.Write("<option value=\"" + district.Dcode + "\">" + district.Name + "</option>");
                                         }
                                         Response.Write("</select>");
                                     }
@@ -93,9 +90,7 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
                         for (int i = 0; i < schList1.Count; i++)
                         {
                             Pschool sd = schList1[i];
-                            string schName = "";
-                            schName = sd.Name;
-                            Response.Write("<option value=\"" + sd.Scode + "\">" + schName + "</option>");
+                            Response.Write("<option value=\"" + sd.Scode + "\">" + sd.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -106,9 +101,7 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
                         for (int i = 0; i < schList2.Count; i++)
                         {
                             Pschool sd = schList2[i];
-                            string schName = "";
-                            schName = sd.Name;
-                            Response.Write("<option value=\"" + sd.Scode + "\">" + schName + "</option>");
+                            Response.Write("<option value=\"" + sd.Scode + "\">" + sd.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -119,9 +112,7 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
                         for (int i = 0; i < schList3.Count; i++)
                         {
                             Pschool sd = schList3[i];
-                            string schName = "";
-                            schName = sd.Name;
-                            Response.Write("<option value=\"" + sd.Scode + "\">" + schName + "</option>");
+                            Response.Write("<option value=\"" + sd.Scode + "\">" + sd.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -132,9 +123,7 @@ public partial class Wap_Space_AdvSearch : System.Web.UI.Page
                         for (int i = 0; i < schList4.Count; i++)
                         {
                             Pschool sd = schList4[i];
-                            string schName = "";
-                            schName = sd.Name;
-                            Response.Write("<option value=\"" + sd.Scode + "\">" + schName + "</option>");
+                            Response.Write("<option value=\"" + sd.Scode + "\">" + sd.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }

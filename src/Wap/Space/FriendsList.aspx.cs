@@ -50,7 +50,6 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                 if (!string.IsNullOrEmpty(Request.Form["logid"]))
                 {
                     EvreTix.Model.M_UserFriendTable model = new EvreTix.Model.M_UserFriendTable();
-                    Random rd = new Random();
                     model.UserID = info.UserID;
                     model.GroupID = 0;
                     model.FriendID = DataConverter.CLng(Request.Form["logid"]);
@@ -66,7 +65,7 @@ public partial class Wap_Space_FriendsList : System.Web.UI.Page
                         model.GroupID = 0;
                         model.FriendID = info.UserID;
                         model.FriendState = 1;
-                        String _output = bll.InsertUserFriend(model);
+                        bll.InsertUserFriend(model);
                         Response.Write("添加成功！<br/>");
                     }
                 }

@@ -35,10 +35,6 @@ public partial class Wap_Space_UploadPhoto : System.Web.UI.Page
                 Response.Write("<p align=\"left\">");
                 if (lst.Count > 0)
                 {
-                    for (int i = 0; i < lst.Count; i++)
-                    {
-                        SELSATORModel.PicCateg nn = lst[i];
-                    }
                     Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                     Response.Write("</go></anchor>--");

@@ -20,8 +20,6 @@ public partial class Wap_Space_UploadPhotoOK : System.Web.UI.Page
 
     SELSATORModel.PicTure picture = new SELSATORModel.PicTure();
 
-    private Guid LogID = new Guid();
-
     protected void Page_Load(object sender, EventArgs e)
     {
         string Txtlog = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
@@ -35,8 +33,6 @@ public partial class Wap_Space_UploadPhotoOK : System.Web.UI.Page
                 string logtitle = string.IsNullOrEmpty(Request.Form["logtitle"]) ? "" : Request.Form["logtitle"].ToString().Trim();
                 string logcontext = Request.Form["logcontext"];
 
-                string DefaultIconPath = string.Empty;
-                SaveAsFile efile = new SaveAsFile();
                 System.Web.HttpPostedFile file = Request.Files["logcontext"];
                 string saveDir = "/" + SiteConfig.SiteOption.UploadDir + "/User/";
                 string saveFilePath = Server.MapPath(saveDir);

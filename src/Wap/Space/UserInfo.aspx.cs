@@ -25,7 +25,6 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
         string userid = string.IsNullOrEmpty(Request.Form["userid"]) ? "-1" : Request.Form["userid"].ToString().Trim();
         string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         int id = DataConverter.CLng(userid);
-        int logindexid = DataConverter.CLng(userparam);
         user = buser.SeachByID(id);
         EvreTix.Model.M_Uinfo temp = buser.GetUserBaseByuserid(id);
         EvreTix.Model.M_UserInfo mm = buser.GetUserByUserID(id);

@@ -23,8 +23,6 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
 
     List<Pdistrict> listdis = new List<Pdistrict>();
     Pdistrict pdis = new Pdistrict();
-    int charu = 0;
-    string dwu = "";
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -88,13 +86,10 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
                                     {
                                         listdis = Schools.ReadDistrict(Server.MapPath("~/User/Command/SystemData.xml"), tod.Fcode, tod.Code);
                                         Response.Write("<select name=\"area\" >");
-                                        charu = 0;
-                                        for (; charu < listdis.Count; charu++)
+                                        for (int i = 0; i < listdis.Count; i++)
                                         {
-                                            pdis = listdis[charu];
-                                            dwu = pdis.Name;
-
-                                            Response.Write("<option value=\"" + pdis.Dcode + "\">" + dwu + "</option>");
+                                            pdis = listdis[i];
+                                            Response.Write("<option value=\"" + pdis.Dcode + "\">" + pdis.Name + "</option>");
                                         }
                                         Response.Write("</select>");
                                     }
@@ -124,9 +119,7 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
                         for (int l = 0; l < ls.Count; l++)
                         {
                             Pschool p = ls[l];
-                            string wu = p.Name;
-
-                            Response.Write("<option value=\"" + p.Scode + "\">" + wu + "</option>");
+                            Response.Write("<option value=\"" + p.Scode + "\">" + p.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -137,9 +130,7 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
                         for (int l = 0; l < ls.Count; l++)
                         {
                             Pschool p = ls[l];
-                            string wu = p.Name;
-
-                            Response.Write("<option value=\"" + p.Scode + "\">" + wu + "</option>");
+                            Response.Write("<option value=\"" + p.Scode + "\">" + p.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -150,9 +141,7 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
                         for (int l = 0; l < ls.Count; l++)
                         {
                             Pschool p = ls[l];
-                            string wu = p.Name;
-
-                            Response.Write("<option value=\"" + p.Scode + "\">" + wu + "</option>");
+                            Response.Write("<option value=\"" + p.Scode + "\">" + p.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }
@@ -163,9 +152,7 @@ public partial class Wap_Space_UserinfoModify : System.Web.UI.Page
                         for (int l = 0; l < ls.Count; l++)
                         {
                             Pschool p = ls[l];
-                            string wu = p.Name;
-
-                            Response.Write("<option value=\"" + p.Scode + "\">" + wu + "</option>");
+                            Response.Write("<option value=\"" + p.Scode + "\">" + p.Name + "</option>");
                         }
                         Response.Write("</select><br/>");
                     }

@@ -18,12 +18,10 @@ public partial class Wap_Space_Wap2Upload : System.Web.UI.Page
     PicCateg_BLL bpic = new PicCateg_BLL();
     PicCateg mpic = new PicCateg();
     PicTure picture = new PicTure();
-    Guid LogID = new Guid();
     protected void Page_Load(object sender, EventArgs e)
     {
         string Log = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid logid = string.IsNullOrEmpty(Request.Form["logid"]) ? Guid.Empty : new Guid(Request.Form["logid"].ToString().Trim());
-        LogID = logid;
         string[] values = Log.Split('_');
         if (values.Length == 2)
         {

@@ -1,6 +1,0 @@
-namespace EvreTix.Common
-{
-    public class SaveAsFile
-    {
-    }
-}
