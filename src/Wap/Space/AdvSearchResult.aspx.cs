@@ -22,7 +22,7 @@ public partial class Wap_Space_AdvSearchResult : System.Web.UI.Page
 {
     EvreTix.Model.M_UserInfo userinfo = new M_UserInfo();
     EvreTix.BLL.B_User bll = new B_User();
-    SELSATORModel.UserLog comin = new UserLog();
+    SELSATORModel.UserLog userLog = new UserLog();
 
     District Province = new District();
     School Schools = new School();
@@ -46,13 +46,13 @@ public partial class Wap_Space_AdvSearchResult : System.Web.UI.Page
                 Response.Write("<wml>");
                 Response.Write("<card id=\"main\" title=\"" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "\">");
                 Response.Write("<p align=\"left\">");
-                comin.UserID = userinfo.UserID;
+                userLog.UserID = userinfo.UserID;
 
                 string sex = string.IsNullOrEmpty(Request.Form["sexs"]) ? "-1" : Request.Form["sexs"].ToString().Trim();
                 string area = string.IsNullOrEmpty(Request.Form["areas"]) ? "-1" : Request.Form["areas"].ToString().Trim();
                 string schools = string.IsNullOrEmpty(Request.Form["school"]) ? "-1" : Request.Form["school"].ToString().Trim();
 
-                IList<UserMoreinfo> IlistUsermore = userbllu.GetSchools(comin.UserID, sex, "23", schools);
+                IList<UserMoreinfo> IlistUsermore = userbllu.GetSchools(userLog.UserID, sex, "23", schools);
                 Response.Write("<anchor>" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor>--");
@@ -71,19 +71,19 @@ public partial class Wap_Space_AdvSearchResult : System.Web.UI.Page
                 else if (IlistUsermore.Count > 0)
                 {
 
-                    for (int e1 = 0; e1 < IlistUsermore.Count; e1++)
+                    for (int i = 0; i < IlistUsermore.Count; i++)
                     {
-                        UserMoreinfo mom1 = IlistUsermore[e1];
+                        UserMoreinfo moreinfo = IlistUsermore[i];
 
-                        Response.Write("<anchor>" + HttpUtility.HtmlEncode(mom1.UserName) + "<go href=\"UserInfo.aspx\" method=\"post\">");
+                        Response.Write("<anchor>" + HttpUtility.HtmlEncode(moreinfo.UserName) + "<go href=\"UserInfo.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                         Response.Write("<postfield name=\"logid\" value=\"" + userinfo.UserID + "\"/>");
-                        Response.Write("<postfield name=\"userid\" value=\"" + mom1.UserID + "\"/></go>");
+                        Response.Write("<postfield name=\"userid\" value=\"" + moreinfo.UserID + "\"/></go>");
                         Response.Write("</anchor> &nbsp;");
 
                         Response.Write("<anchor> 加为好友<go href=\"FriendsList.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
-                        Response.Write("<postfield name=\"logid\" value=\"" + mom1.UserID + "\"/></go>");
+                        Response.Write("<postfield name=\"logid\" value=\"" + moreinfo.UserID + "\"/></go>");
                         Response.Write("</anchor>" + "<br/>");
 
                     }

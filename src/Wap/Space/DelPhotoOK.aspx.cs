@@ -12,7 +12,7 @@ using BDUBLL;
 
 public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
 {
-    PicTure_BLL ture = new PicTure_BLL();
+    PicTure_BLL bpicture = new PicTure_BLL();
     B_User bll = new B_User();
     M_UserInfo info = new M_UserInfo();
     protected void Page_Load(object sender, EventArgs e)
@@ -23,10 +23,10 @@ public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
         if (info.Length == 2)
         {
             this.info = bll.GetUserIDByUserName(info[0]);
-            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()) && new PicCateg_BLL().GetPicCateg(ture.GetPic(logid).PicCategID).UserID == this.info.UserID)
+            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()) && new PicCateg_BLL().GetPicCateg(bpicture.GetPic(logid).PicCategID).UserID == this.info.UserID)
             {
 
-                ture.DelPic(logid);
+                bpicture.DelPic(logid);
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");  //记得 这个必须定义在第一行 不能有行首空格
                 Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
 

@@ -19,7 +19,7 @@ public partial class Wap_Space_DiaryPreview : System.Web.UI.Page
     LogManageBLL Logbll = new LogManageBLL();
     EvreTix.Model.M_UserInfo userinfo = new M_UserInfo();
     EvreTix.BLL.B_User bll = new B_User();
-    SELSATORModel.UserLog comin = new UserLog();
+    SELSATORModel.UserLog userLog = new UserLog();
 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -17,17 +17,17 @@ public partial class Wap_Space_EditDiaryOK : System.Web.UI.Page
         {
             ViewState["logid"] = Request.Form["logid"];
         }
-        string f = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
+        string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
         Guid logid;
         if (Request.Form["logid"] != null)
             logid = new Guid(Request.Form["logid"]);
         else
             logid = new Guid(ViewState["logid"].ToString());
-        string[] cess = f.Split(new char[] { '_' });
-        if (cess.Length == 2)//验证用户合法性
+        string[] userinfo = userparam.Split(new char[] { '_' });
+        if (userinfo.Length == 2)//验证用户合法性
         {
-            info = bll.GetUserIDByUserName(cess[0]);
-            if (cess[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()) && blog.GetUserLogByID(logid).UserID == info.UserID)
+            info = bll.GetUserIDByUserName(userinfo[0]);
+            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()) && blog.GetUserLogByID(logid).UserID == info.UserID)
             {
                 string logtitle = Request.Form["logtitle"];
                 string logcontext = Request.Form["logcontext"];
@@ -41,17 +41,17 @@ public partial class Wap_Space_EditDiaryOK : System.Web.UI.Page
                 Response.Write("<card id=\"main\" title=\"" + SiteConfig.SiteInfo.SiteName + "\">");
                 Response.Write("<p align=\"left\">");
                 Response.Write("<anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
-                Response.Write("<postfield name=\"log\" value=\"" + f + "\"/>");
+                Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor>--");
                 Response.Write("<anchor>我的首页<go href=\"/Wap/WapUser.aspx\" method=\"post\">");
-                Response.Write("<postfield name=\"log\" value=\"" + f + "\"/>");
+                Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor>--");
                 Response.Write("<anchor>我的日记<go href=\"DiaryList.aspx\" method=\"post\">");
-                Response.Write("<postfield name=\"log\" value=\"" + f + "\"/>");
+                Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("</go></anchor>--编辑日记<br />");
                 Response.Write("修改成功!<br/>");
                 Response.Write("<anchor>返回[日记]<go href=\"DiaryList.aspx\" method=\"post\">");
-                Response.Write("<postfield name=\"log\" value=\"" + f + "\"/>");
+                Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/>");
                 Response.Write("<postfield name=\"logid\" value=\"" + logid + "\"/></go></anchor><br/>");
                 Response.Write("</p>");
                 Response.Write("</card>");

@@ -18,9 +18,9 @@ public partial class Wap_Space_MyPhotoRename : System.Web.UI.Page
     LogManageBLL Logbll = new LogManageBLL();
     EvreTix.Model.M_UserInfo userinfo = new M_UserInfo();
     EvreTix.BLL.B_User bll = new B_User();
-    SELSATORModel.UserLog comin = new UserLog();
-    PicTure pixx = new PicTure();
-    PicTure_BLL logbll = new PicTure_BLL();
+    SELSATORModel.UserLog userLog = new UserLog();
+    PicTure picture = new PicTure();
+    PicTure_BLL bpicture = new PicTure_BLL();
     protected void Page_Load(object sender, EventArgs e)
     {
         string Log = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
@@ -37,7 +37,7 @@ public partial class Wap_Space_MyPhotoRename : System.Web.UI.Page
                 Response.Write("<wml>");
                 Response.Write("<card id=\"main\" title=\"" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "\">");
                 Response.Write("<p align=\"left\">");
-                pixx = logbll.GetPic(Logid);
+                picture = bpicture.GetPic(Logid);
                 Response.Write("<anchor>" + EvreTix.Components.SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor>--");
@@ -47,9 +47,9 @@ public partial class Wap_Space_MyPhotoRename : System.Web.UI.Page
                 Response.Write("<anchor>我的相册<go href=\"MyPhoto.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");
                 Response.Write("</go></anchor><br />");
-                Response.Write("标题:" + HttpUtility.HtmlEncode(pixx.PicName) + "<br/>");
-                Response.Write("<br/><img src='" + pixx.PicUrl + "' alt='pic'/><br/>");
-                Response.Write("<input value=\"" + HttpUtility.HtmlEncode(pixx.PicName) + "\" name=\"logtitle\" size=\"14\" maxlength=\"15\" /><br/>");
+                Response.Write("标题:" + HttpUtility.HtmlEncode(picture.PicName) + "<br/>");
+                Response.Write("<br/><img src='" + picture.PicUrl + "' alt='pic'/><br/>");
+                Response.Write("<input value=\"" + HttpUtility.HtmlEncode(picture.PicName) + "\" name=\"logtitle\" size=\"14\" maxlength=\"15\" /><br/>");
                 Response.Write("<anchor title=\"go\">");
                 Response.Write(" <go href=\"EditPhotoOK.aspx\" method=\"post\">");
                 Response.Write("<postfield name=\"log\" value=\"" + Log + "\"/>");

@@ -70,10 +70,10 @@ public partial class Wap_Space_UserInfo : System.Web.UI.Page
             Response.Write("<br/>【相册】<br/>相册为空!<br/>");
         }
         //查询日志
-        List<SELSATORModel.UserLog> template = blog.GetLogByUserID(id);
-        if (template.Count > 0)
+        List<SELSATORModel.UserLog> logList = blog.GetLogByUserID(id);
+        if (logList.Count > 0)
         {
-            int logs = template.Count;
+            int logs = logList.Count;
             Response.Write("【<anchor>" + HttpUtility.HtmlEncode(mm.UserName) + "的日记<go href=\"UserDiaryList.aspx\" method=\"post\">");
             Response.Write("<postfield name=\"log\" value=\"" + HttpUtility.HtmlEncode(userparam) + "\"/>");
             Response.Write("<postfield name=\"userid\" value=\"" + HttpUtility.HtmlEncode(userid) + "\"/>");

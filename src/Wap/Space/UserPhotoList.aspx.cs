@@ -19,7 +19,7 @@ public partial class Wap_Space_UserPhotoList : System.Web.UI.Page
 
     EvreTix.Model.M_UserInfo userinfo = new M_UserInfo();
     EvreTix.BLL.B_User bll = new B_User();
-    SELSATORModel.UserLog comin = new UserLog();
+    SELSATORModel.UserLog userLog = new UserLog();
 
     District Province = new District();
     School Schools = new School();
@@ -29,7 +29,7 @@ public partial class Wap_Space_UserPhotoList : System.Web.UI.Page
 
     PicCateg_BLL bllu = new PicCateg_BLL();
     UserTableBLL userbllu = new EvreTix.Sns.BLL.UserTableBLL();
-    PicTure_BLL logbll = new PicTure_BLL();
+    PicTure_BLL bpicture = new PicTure_BLL();
     protected void Page_Load(object sender, EventArgs e)
     {
         string Log = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
@@ -68,7 +68,7 @@ public partial class Wap_Space_UserPhotoList : System.Web.UI.Page
 
                 mpic1 = bpic1.GetPicCateg(mpic.ID);
                 List<PicTure> listpx = new List<PicTure>();
-                listpx = logbll.GetPicTureList(mpic1.ID, null);
+                listpx = bpicture.GetPicTureList(mpic1.ID, null);
                  for (int i = 0; i < listpx.Count;i++ )
                 {
                     px = listpx[i];

@@ -14,12 +14,12 @@ public partial class Wap_Space_UserinfoModifyOK : System.Web.UI.Page
     UserTableBLL ubll = new UserTableBLL();
     protected void Page_Load(object sender, EventArgs e)
     {
-        string f = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
-        string[] cess = f.Split(new char[] { '_' });
-        if (cess.Length == 2)//验证用户合法性
+        string userparam = string.IsNullOrEmpty(Request.Form["log"]) ? "-1" : Request.Form["log"].ToString().Trim();
+        string[] userinfo = userparam.Split(new char[] { '_' });
+        if (userinfo.Length == 2)//验证用户合法性
         {
-            info = buser.GetUserIDByUserName(cess[0]);
-            if (cess[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
+            info = buser.GetUserIDByUserName(userinfo[0]);
+            if (userinfo[1].Equals(Fun.md5(info.UserName + info.UserPwd).ToLower()))
             {
                 Response.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                 Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
@@ -46,7 +46,7 @@ public partial class Wap_Space_UserinfoModifyOK : System.Web.UI.Page
                     Response.Write("修改失败！<br/>");
                 }
                 Response.Write("<anchor>个人首页<go href=\"../WapUser.aspx\" method=\"post\">");
-                Response.Write("<postfield name=\"log\" value=\"" + f + "\"/></go></anchor>");
+                Response.Write("<postfield name=\"log\" value=\"" + userparam + "\"/></go></anchor>");
                 Response.Write("</p>");
                 Response.Write("</card>");
                 Response.Write("</wml>");
