@@ -10,17 +10,17 @@ namespace BDUBLL
     {
         public List<PicCateg> GetPicCategList(int userId, int ownerId, string categName)
         {
-            return ReadCategs("SELECT ID, UserID FROM PicCateg WHERE UserID = @p0 ORDER BY rowid", userId);
+            return ReadCategs("SELECT ID FROM PicCateg WHERE UserID = @p0 ORDER BY rowid", userId);
         }
 
         public PicCateg GetPicCateg(Guid id)
         {
-            return ReadCategs("SELECT ID, UserID FROM PicCateg WHERE ID = @p0", id).FirstOrDefault() ?? new PicCateg();
+            return ReadCategs("SELECT ID FROM PicCateg WHERE ID = @p0", id).FirstOrDefault() ?? new PicCateg();
         }
 
         private static List<PicCateg> ReadCategs(string sql, object value)
         {
-            return SqlHelper.ExecuteList(sql, r => new PicCateg { ID = new Guid(r.GetString(0)), UserID = r.GetInt32(1) }, value);
+            return SqlHelper.ExecuteList(sql, r => new PicCateg { ID = new Guid(r.GetString(0)) }, value);
         }
     }
 }

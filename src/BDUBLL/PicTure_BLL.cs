@@ -32,6 +32,11 @@ namespace BDUBLL
             return SqlHelper.ExecuteList(SelectPic + "ID = @p0", ReadPic, id).FirstOrDefault() ?? new PicTure();
         }
 
+        public int GetPicUserID(Guid id)
+        {
+            return Convert.ToInt32(SqlHelper.ExecuteScalar("SELECT c.UserID FROM PicTure p JOIN PicCateg c ON c.ID = p.PicCategID WHERE p.ID = @p0", id));
+        }
+
         public List<PicTure> GetPicTureList(Guid categId, string picName)
         {
             return SqlHelper.ExecuteList(SelectPic + "PicCategID = @p0 ORDER BY PicUpTime", ReadPic, categId);

@@ -5,6 +5,5 @@ namespace SELSATORModel
     public class PicCateg
     {
         public Guid ID { get; set; }
-        public int UserID { get; set; }
     }
 }

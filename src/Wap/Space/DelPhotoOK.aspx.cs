@@ -23,7 +23,7 @@ public partial class Wap_Space_DelPhotoOK : System.Web.UI.Page
         if (info.Length == 2)
         {
             this.info = bll.GetUserIDByUserName(info[0]);
-            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()) && new PicCateg_BLL().GetPicCateg(bpicture.GetPic(logid).PicCategID).UserID == this.info.UserID)
+            if (info[1].Equals(Fun.md5(this.info.UserName + this.info.UserPwd).ToLower()) && bpicture.GetPicUserID(logid) == this.info.UserID)
             {
 
                 bpicture.DelPic(logid);
